@@ -1,0 +1,7 @@
+namespace Fenlalio.CommonLibrary.Entities
+{
+    public enum AcknowledgeTypeEnum
+    {
+        None
+    }
+}
