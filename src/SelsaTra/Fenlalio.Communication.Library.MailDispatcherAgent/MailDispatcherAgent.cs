@@ -33,7 +33,7 @@ namespace Fenlalio.Communication.Library.MailDispatcherAgent
             TransformTo(targetRecipients, mail.Bcc, res);
 
             if (payload.SignedMessage != null && payload.SignedMessage == true)
-               isSigned = true;
+                isSigned = true;
             mail = Fenlalio.CommonLibrary.Helpers.MailHelper.GenerateMail(mail, isSigned, payload.SignatureCertificateThumbprint);
 
             var smtp = new SmtpClient();
@@ -116,5 +116,5 @@ namespace Fenlalio.Communication.Library.MailDispatcherAgent
                 reports.Add(report);
             }
         }
-       }
+    }
 }
