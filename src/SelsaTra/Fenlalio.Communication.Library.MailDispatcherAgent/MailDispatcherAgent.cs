@@ -32,7 +32,7 @@ namespace Fenlalio.Communication.Library.MailDispatcherAgent
 
             TransformTo(targetRecipients, mail.Bcc, res);
 
-            if (payload.SignedMessage != null && payload.SignedMessage == true)
+            if (payload.SignedMessage == true)
                 isSigned = true;
             mail = Fenlalio.CommonLibrary.Helpers.MailHelper.GenerateMail(mail, isSigned, payload.SignatureCertificateThumbprint);
 
